@@ -152,11 +152,11 @@ public class TextManager : MonoBehaviour
                     && !UniqueQuestObjs[d].isQuestComplete())
                 {
                     Debug.Log("2." + UniqueQuestObjs[d].QuestComplete.ToString());
-                    // Builds the quest text twice, each call adding to iRowCount, so matching item
-                    // lines count double.
-                    if (ItemsForQuest(RI , Uniques[i]).Length != Uniques[i].Length)
+                    // Builds the quest text once, so each shown item line adds to iRowCount once.
+                    string questItems = ItemsForQuest(RI, Uniques[i]);
+                    if (questItems.Length != Uniques[i].Length)
                     {
-                        ss += ItemsForQuest(RI, Uniques[i]) + "\n";
+                        ss += questItems + "\n";
                     }
                 }
             }

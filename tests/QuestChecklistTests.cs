@@ -53,6 +53,8 @@ public class QuestChecklistTests
     public void ListsByQuestWithoutRequirementsOrEmptyQuests()
     {
         Assert.Equal(Alpha + Beta, Shown());
+        // Header and three quests, then six item lines, each counted once.
+        Assert.Equal((4 + 6) * 14, scene.Manager.right2H);
     }
 
     [Fact]
