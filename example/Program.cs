@@ -86,7 +86,7 @@ public class Scene
             + ", quest scroller " + Manager.parentQuestScroller.GetComponent<RectTransform>().sizeDelta.y;
     }
 
-    public Toggle FindToggle(string quest)
+    Toggle FindToggle(string quest)
     {
         foreach (Transform questToggle in Manager.parentQuestScroller.transform)
         {
