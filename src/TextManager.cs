@@ -206,17 +206,17 @@ public class TextManager : MonoBehaviour
                                     // absent from cMat to reach here.
                                     if (!RI.RequiredItems[i].ItemName.Contains("Level"))
                                     {
-                                        int aaa = 0;
+                                        int quantity = 0;
                                         // An unparsable quantity counts as 0.
-                                        int.TryParse(RI.RequiredItems[i].ItemQuantity, out aaa);
-                                        cMat.Add(new cMaterial(RI.RequiredItems[i].ItemName, aaa, RI.RequiredItems[i].ItemClass));
+                                        int.TryParse(RI.RequiredItems[i].ItemQuantity, out quantity);
+                                        cMat.Add(new cMaterial(RI.RequiredItems[i].ItemName, quantity, RI.RequiredItems[i].ItemClass));
                                     }
                                 }
                                 else
                                 {
-                                    int aaa = 0;
-                                    int.TryParse(RI.RequiredItems[i].ItemQuantity, out aaa);
-                                    cMat[j].mQuantity += aaa;
+                                    int quantity = 0;
+                                    int.TryParse(RI.RequiredItems[i].ItemQuantity, out quantity);
+                                    cMat[j].mQuantity += quantity;
                                 }
                             }
                         }
