@@ -121,7 +121,7 @@ public class TextManager : MonoBehaviour
                             || RI.RequiredItems[i].Quest.ToUpper().Contains(search.ToUpper()))
                             {
                                 {
-                                    ItemsForQuest += "\n \t -" + "" + RI.RequiredItems[i].ItemName + " - " + RI.RequiredItems[i].ItemQuantity;
+                                    ItemsForQuest += "\n \t -" + RI.RequiredItems[i].ItemName + " - " + RI.RequiredItems[i].ItemQuantity;
                                     // Counts rendered lines so TextOutput can size the text area.
                                     iRowCount++;
                                 }
